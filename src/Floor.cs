@@ -11,5 +11,10 @@ namespace snowman
 		public Rectangle rect;
 		public int x;
 		public int y;
+		public Floor(int ex,int wy)
+		{
+			x = ex;
+			y = wy;
+		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.DirectX;
 using Microsoft.DirectX.DirectDraw;
-using Microsoft.DirectX.DirectSound;
 
 namespace snowman
 {
