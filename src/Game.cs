@@ -702,6 +702,8 @@ namespace snowman
 			{
 			    if(e.KeyCode==Keys.Escape)
 				{
+					// The menu freezes the game, as the game-over screen does, until NEW GAME starts it again.
+					TimerSprite.Stop();
 					gameover=false;
 					menu=true;
 				}
