@@ -122,8 +122,7 @@ namespace Microsoft.DirectX.DirectDraw
 			}
 		}
 
-		// the image is read from the stream's start, so the same stream can load it again
-		public Surface(Stream source, SurfaceDescription description, Device device) : this(Rewind(source), description, device)
+		public Surface(Stream source, SurfaceDescription description, Device device) : this(new Bitmap(source), description, device)
 		{
 		}
 
@@ -135,12 +134,6 @@ namespace Microsoft.DirectX.DirectDraw
 		{
 			this.device = device;
 			bitmap = new Bitmap(image);
-		}
-
-		private static Bitmap Rewind(Stream source)
-		{
-			source.Position = 0;
-			return new Bitmap(source);
 		}
 
 		public SurfaceDescription SurfaceDescription
