@@ -338,8 +338,9 @@ namespace snowman
             //look for available action
             if(actionQueue.Length>0)
             {
-		        // Reads the last entry without removing it. An empty queue counts as action 0.
+		        // Takes the last entry off the queue. An empty queue counts as action 0.
 		        action = actionQueue[actionQueue.Length-1];
+		        actionQueue = resize(actionQueue.Length-1);
 		    }
 		    else
 		    {

@@ -153,6 +153,17 @@ namespace snowman.Tests
 			Assert.That(below.jumping, Is.True);
 			Assert.That(below.jumpframesleft, Is.EqualTo(14));
 			Assert.That(below.x, Is.EqualTo(5));
+
+			//a player below: one queued step a tick, the drop step first, then walking after it
+			Sprite lower = Player();
+			lower.y = 300;
+			Sprite above = Enemy(0);
+			above.y = 145;
+			for(int i = 0;i < 5;i++)
+			{
+				Tick(above,lower,shots);
+			}
+			Assert.That(above.x, Is.EqualTo(20));
 		}
 
 		[Test]
