@@ -419,10 +419,10 @@ namespace snowman
 			for(byte i = 0; i < Sprite.surface.Length; i++)
 			{
 				SurfaceDescription description = new SurfaceDescription();
-				// Reloads each sprite image from its path if set, otherwise from its source. If a
-				// reload throws, that entry's surface stays null.
-				Sprite.surface[i].surface.Dispose();
-				Sprite.surface[i].surface = null;
+				// Reloads each sprite image from its path if set, otherwise from its source, with the
+				// black colour key that InitializeGraphics gives the sprite sheets (the platform,
+				// which is never drawn, takes it too). If a reload throws, the old surface stays.
+				Surface old = Sprite.surface[i].surface;
 
 				try
 				{
@@ -434,11 +434,41 @@ namespace snowman
 					{
 						Sprite.surface[i].surface = new Surface(Sprite.surface[i].src, description, display);
 					}
+					Sprite.surface[i].surface.SetColorKey(ColorKeyFlags.SourceDraw, new ColorKey());
+					old.Dispose();
 				}
 				catch
 				{
 
 				}
+			}
+			//the shots, backgrounds and floor lose their images as well
+			for(byte i = 0; i < WeaponSprite.surface.Length; i++)
+			{
+				WeaponSprite.surface[i].surface = Reload(WeaponSprite.surface[i].surface, WeaponSprite.surface[i].src, true);
+			}
+			background = Reload(background, assembly.GetManifestResourceStream("snowman.back.png"), false);
+			menuback = Reload(menuback, assembly.GetManifestResourceStream("snowman.menubak.png"), false);
+			lvlfloor = Reload(lvlfloor, assembly.GetManifestResourceStream("snowman.Screen 1.png"), true);
+		}
+
+		//load an image again in place of a lost surface, keyed on black as InitializeGraphics does
+		//when keyed; if loading throws, the old surface stays
+		private Surface Reload(Surface old, Stream image, bool keyed)
+		{
+			try
+			{
+				Surface loaded = new Surface(image, new SurfaceDescription(), display);
+				if(keyed)
+				{
+					loaded.SetColorKey(ColorKeyFlags.SourceDraw, new ColorKey());
+				}
+				old.Dispose();
+				return loaded;
+			}
+			catch
+			{
+				return old;
 			}
 		}
 

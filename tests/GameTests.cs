@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -100,7 +101,7 @@ namespace snowman.Tests
 		{
 			Play(game =>
 			{
-				Assert.That(game.ClientSize, Is.EqualTo(new System.Drawing.Size(640,480)));
+				Assert.That(game.ClientSize, Is.EqualTo(new Size(640,480)));
 				Assert.That(Get<ArrayList>(game,"level").Count, Is.EqualTo(640));
 				Assert.That(Get<bool>(game,"menu") && Get<bool>(game,"moveCursor"), Is.True);
 				Assert.That(game.mySound.temp, Is.EqualTo(game.mainmenu));
@@ -181,13 +182,49 @@ namespace snowman.Tests
 		[Test]
 		public void LostSurfacesAreReloadedAndTheGameGoesOn()
 		{
+			//a restore gives the surfaces back blank, so the menu and the background above the
+			//floor's black must come back as they were
 			long score = 0;
-			Play(game => Press(game,Keys.Enter), game =>
+			int menu = 0,sky = 0;
+			Play(game =>
 			{
-				typeof(Game).GetMethod("RestoreSurfaces",BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game,null);
+				menu = Shown(game,100,100);
+				Assert.That(menu, Is.Not.EqualTo(Color.Black.ToArgb()));
+				Restore(game);
+			}, game =>
+			{
+				Assert.That(Shown(game,100,100), Is.EqualTo(menu));
+				Press(game,Keys.Enter);
+			}, game =>
+			{
+				sky = Shown(game,10,100);
+				Assert.That(sky, Is.Not.EqualTo(Color.Black.ToArgb()));
+				Restore(game);
 				Assert.That(Sprite.surface.Count(image => image.surface != null), Is.EqualTo(6));
 				score = Get<long>(game,"score");
-			}, game => Assert.That(Get<long>(game,"score"), Is.GreaterThan(score)));
+			}, game =>
+			{
+				Assert.That(Shown(game,10,100), Is.EqualTo(sky));
+				Assert.That(Get<long>(game,"score"), Is.GreaterThan(score));
+			});
+		}
+
+		static void Restore(Game game)
+		{
+			typeof(Game).GetMethod("RestoreSurfaces",BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game,null);
+		}
+
+		//the colour on screen at a point of the window
+		static int Shown(Game game,int x,int y)
+		{
+			using(Bitmap pixel = new Bitmap(1,1))
+			{
+				using(Graphics g = Graphics.FromImage(pixel))
+				{
+					g.CopyFromScreen(game.PointToScreen(new Point(x,y)),Point.Empty,new Size(1,1));
+				}
+				return pixel.GetPixel(0,0).ToArgb();
+			}
 		}
 	}
 }

@@ -1,7 +1,9 @@
 // Stand-in for Managed DirectX's DirectDraw, a renderer: each surface is a bitmap drawn with
 // System.Drawing, and a flip shows the back buffer in the window that the device was given.
-// It has no exclusive mode to lose, so it never throws SurfaceLostException.
+// It has no exclusive mode to lose, so it never throws SurfaceLostException; RestoreAllSurfaces,
+// which follows a loss, gives every surface back blank, as a real restore leaves them undefined.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -76,6 +78,7 @@ namespace Microsoft.DirectX.DirectDraw
 	public class Device : IDisposable
 	{
 		internal Control window;
+		internal List<Surface> surfaces = new List<Surface>();
 
 		public void SetCooperativeLevel(Control window, CooperativeLevelFlags flags)
 		{
@@ -96,6 +99,10 @@ namespace Microsoft.DirectX.DirectDraw
 
 		public void RestoreAllSurfaces()
 		{
+			foreach(Surface surface in surfaces)
+			{
+				surface.ColorFill(Color.Black);
+			}
 		}
 
 		public void Dispose()
@@ -115,6 +122,7 @@ namespace Microsoft.DirectX.DirectDraw
 		public Surface(SurfaceDescription description, Device device)
 		{
 			this.device = device;
+			device.surfaces.Add(this);
 			bitmap = new Bitmap(device.window.ClientSize.Width, device.window.ClientSize.Height);
 			if(description.BackBufferCount > 0)
 			{
@@ -133,6 +141,7 @@ namespace Microsoft.DirectX.DirectDraw
 		public Surface(Bitmap image, SurfaceDescription description, Device device)
 		{
 			this.device = device;
+			device.surfaces.Add(this);
 			bitmap = new Bitmap(image);
 		}
 
@@ -213,6 +222,7 @@ namespace Microsoft.DirectX.DirectDraw
 
 		public void Dispose()
 		{
+			device.surfaces.Remove(this);
 			bitmap.Dispose();
 		}
 	}
