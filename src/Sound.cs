@@ -31,8 +31,8 @@ namespace snowman
 		//our play sound method for enabling our sound class	by fitlename
 		public void playSound(string fileName)
 		{
-			// Only one buffer exists: a new name stops the current sound, and a repeated name is
-			// skipped.
+			// Only one buffer exists: a new name stops and releases the current sound, and a
+			// repeated name is skipped.
 			if(fileName!=temp)
 			{
 				temp = fileName;
@@ -40,6 +40,7 @@ namespace snowman
 				if(music[0]!=null)
 				{
 					stopSound();
+					music[0].Dispose();
 				}
 				//create a new buffer and play it once
 				music[0] = new SecondaryBuffer(fileName,audio);

@@ -23,7 +23,7 @@ namespace Microsoft.DirectX.DirectSound
 		}
 	}
 
-	public class SecondaryBuffer
+	public class SecondaryBuffer : IDisposable
 	{
 		private string fileName;
 		private byte[] data;
@@ -42,6 +42,11 @@ namespace Microsoft.DirectX.DirectSound
 
 		public void Stop()
 		{
+		}
+
+		public void Dispose()
+		{
+			data = null;
 		}
 	}
 }
