@@ -17,12 +17,18 @@ namespace snowman
 		public SpriteImage(string image, SurfaceDescription description,Device device)
 		{
 			path = image;
-			surface = new Surface(new Bitmap(image), description, device);
+			using(Bitmap bitmap = new Bitmap(image))
+			{
+				surface = new Surface(bitmap, description, device);
+			}
 		}
 		public SpriteImage(string image, SurfaceDescription description,Device device,int transr,int transg,int transb)
 		{
 			path = image;
-			surface = new Surface(new Bitmap(image), description, device);
+			using(Bitmap bitmap = new Bitmap(image))
+			{
+				surface = new Surface(bitmap, description, device);
+			}
 			ColorKey cKey = new ColorKey();
 			// Packs the colour as r + g*256 + b*65536, so (255,0,255) gives 16711935. Equal high
 			// and low values make that single colour transparent when this surface is drawn.
@@ -33,12 +39,18 @@ namespace snowman
 		public SpriteImage(Stream source, SurfaceDescription description,Device device)
 		{
 			src = source;
-			surface = new Surface(new Bitmap(source), description, device);
+			using(Bitmap bitmap = new Bitmap(source))
+			{
+				surface = new Surface(bitmap, description, device);
+			}
 		}
 		public SpriteImage(Stream source, SurfaceDescription description,Device device,int transr,int transg,int transb)
 		{
 			src = source;
-			surface = new Surface(new Bitmap(source), description, device);
+			using(Bitmap bitmap = new Bitmap(source))
+			{
+				surface = new Surface(bitmap, description, device);
+			}
 			ColorKey cKey = new ColorKey();
 			cKey.ColorSpaceHighValue = transr+transg*256+transb*65536;
 			cKey.ColorSpaceLowValue = transr+transg*256+transb*65536;
