@@ -614,7 +614,7 @@ namespace snowman
 					mySound.playSound(shoot);
 					// Clearing Sound's last name lets the next shot sound play even though the
 					// name repeats.
-					mySound.temp = "";
+					mySound.lastSound = "";
 					sprites[0].attacking=true;
 					if(shots.Count>=shots.Capacity)
 					{

@@ -9,7 +9,7 @@ namespace snowman
 	{
 		public 	Device audio;
 		public 	SecondaryBuffer[]  music;
-		public string temp = "";
+		public string lastSound = "";
 
         /// <summary>
         /// Leaves audio and music null, and playSound needs both.
@@ -33,9 +33,9 @@ namespace snowman
 		{
 			// Only one buffer exists: a new name stops and releases the current sound, and a
 			// repeated name is skipped.
-			if(fileName!=temp)
+			if(fileName!=lastSound)
 			{
-				temp = fileName;
+				lastSound = fileName;
 				//make sure our sound is stopped before we start a new sound
 				if(music[0]!=null)
 				{
@@ -51,7 +51,7 @@ namespace snowman
 		//our stop sound method for stopping sounds in our sound class
 		public void stopSound()
 		{
-			// music[0] stays null until a sound has played. temp is left unchanged.
+			// music[0] stays null until a sound has played. lastSound is left unchanged.
 			music[0].Stop();
 		}
 	}

@@ -243,7 +243,7 @@ namespace snowman
 		public void RemoveHealth(byte cng,Sound mySound)
 		{
 			// Only the player's hurt plays a sound.
-			if(isplayer) { mySound.playSound("sounds\\HURT1.wav");mySound.temp = ""; }
+			if(isplayer) { mySound.playSound("sounds\\HURT1.wav");mySound.lastSound = ""; }
 			health -= cng;
 			if(health <= 0) {
 				dead = true;

@@ -104,7 +104,7 @@ namespace snowman.Tests
 				Assert.That(game.ClientSize, Is.EqualTo(new Size(640,480)));
 				Assert.That(Get<ArrayList>(game,"level").Count, Is.EqualTo(640));
 				Assert.That(Get<bool>(game,"menu") && Get<bool>(game,"moveCursor"), Is.True);
-				Assert.That(game.mySound.temp, Is.EqualTo(game.mainmenu));
+				Assert.That(game.mySound.lastSound, Is.EqualTo(game.mainmenu));
 			});
 		}
 
@@ -146,7 +146,7 @@ namespace snowman.Tests
 			{
 				Assert.That(Get<bool>(game,"gameover"), Is.True);
 				Assert.That(Running(game), Is.False);
-				Assert.That(game.mySound.temp, Is.EqualTo(game.gameoverSound));
+				Assert.That(game.mySound.lastSound, Is.EqualTo(game.gameoverSound));
 				Press(game,Keys.Enter);
 				Assert.That(Get<long>(game,"score"), Is.EqualTo(0));
 				Assert.That(Running(game) && !Get<bool>(game,"gameover"), Is.True);
@@ -175,7 +175,7 @@ namespace snowman.Tests
 				Press(game,Keys.S);
 				Press(game,Keys.Enter);
 				Assert.That(game.IsDisposed, Is.True);
-				Assert.That(game.mySound.temp, Is.EqualTo(game.exitgame));
+				Assert.That(game.mySound.lastSound, Is.EqualTo(game.exitgame));
 			});
 		}
 
