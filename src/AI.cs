@@ -275,16 +275,16 @@ namespace snowman
 		{
 			// Entries are appended in plan order and getAction reads the last one. Reversing puts
 			// the first planned action last.
-			int[] temp = actionQueue;
-			int tempLength = temp.Length-1;
+			int[] old = actionQueue;
+			int from = old.Length-1;
 			//reset the old actions
-			actionQueue = new int[temp.Length];
+			actionQueue = new int[old.Length];
 
 			//build the new array with the old actions
-			for(int i = 0;i < temp.Length;i++)
+			for(int i = 0;i < old.Length;i++)
 			{
-				actionQueue[i] = temp[tempLength];
-				tempLength--;
+				actionQueue[i] = old[from];
+				from--;
 			}
 		}
 
@@ -323,12 +323,12 @@ namespace snowman
 				    }
 				    // Spawn x is width/4 from the left edge, or 3*width/4 when facing right: width
 				    // 62 gives 15 or 46. Spawn y is 3*height/8, which is 18 for height 48.
-				    int temp = 1;
+				    int quarters = 1;
 				    if(me.facingright)
 				    {
-					    temp*=3;
+					    quarters*=3;
 				    }
-				    shots.Add(new WeaponSprite(0,me.x+temp*me.width/4,me.y+3*me.height/8,25,25,1,me.facingright,false,false));
+				    shots.Add(new WeaponSprite(0,me.x+quarters*me.width/4,me.y+3*me.height/8,25,25,1,me.facingright,false,false));
             }
             else
             {

@@ -321,11 +321,11 @@ namespace snowman
 					//draw shots
 					for(byte i = 0;i < shots.Count;i++)
 					{
-						WeaponSprite temp = (WeaponSprite)shots[i];
+						WeaponSprite shot = (WeaponSprite)shots[i];
 						// Shots marked boom are not drawn and are removed on the next tick.
-						if(!temp.boom)
+						if(!shot.boom)
 						{
-							back.DrawFast(temp.x,temp.y,WeaponSprite.surface[temp.sprite].surface,temp.DrawMe(),DrawFastFlags.DoNotWait | DrawFastFlags.SourceColorKey);
+							back.DrawFast(shot.x,shot.y,WeaponSprite.surface[shot.sprite].surface,shot.DrawMe(),DrawFastFlags.DoNotWait | DrawFastFlags.SourceColorKey);
 						}
 					}
 
@@ -541,13 +541,13 @@ namespace snowman
 			ArrayList delShots = new ArrayList(0);
 			for(byte i = 0;i<shots.Count;i++)
 			{
-				WeaponSprite temp = (WeaponSprite)shots[i];
-				if(!temp.boom)
+				WeaponSprite shot = (WeaponSprite)shots[i];
+				if(!shot.boom)
 				{
-					temp.CheckMove(sprites,mySound);
+					shot.CheckMove(sprites,mySound);
 					//goes through the sprite animation
 					//main animation process
-					temp.IncrementCurrentFrame();
+					shot.IncrementCurrentFrame();
 				}
 				else
 				{
@@ -622,12 +622,12 @@ namespace snowman
 					}
 					// Spawn x is width/4 from the left, or 3*width/4 facing right: width 45 gives
 					// 11 or 33. Spawn y is 2*height/8, which is 12 for height 51.
-					int temp = 1;
+					int quarters = 1;
 					if(sprites[0].facingright)
 					{
-						temp*=3;
+						quarters*=3;
 					}
-					shots.Add(new WeaponSprite(1,sprites[0].x+temp*sprites[0].width/4,sprites[0].y+2*sprites[0].height/8,49,40,5,sprites[0].facingright,false,true));
+					shots.Add(new WeaponSprite(1,sprites[0].x+quarters*sprites[0].width/4,sprites[0].y+2*sprites[0].height/8,49,40,5,sprites[0].facingright,false,true));
 				}
 			}
 		}
