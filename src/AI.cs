@@ -39,11 +39,7 @@ namespace snowman
 			// end, and a larger one leaves trailing zeros.
 			int[] newArray = new int[size];
 
-			if(actionQueue.Length>newArray.Length)
-			{
-				size = size;
-			}
-			else
+			if(actionQueue.Length<=newArray.Length)
 			{
 				size = actionQueue.Length;
 			}
@@ -299,8 +295,6 @@ namespace snowman
 
 		    //declare varible to store our first action
 		    int action = 0;
-            int myY = me.y;
-            int playerY = player.y;
 
             //shoot at player if player is in front or behind
             if(shotUpdate>=25)
@@ -403,7 +397,7 @@ namespace snowman
 		    else
 		    {
 		        // Fallback for 0, 3, -3 and any other code: steer vertically toward the player.
-		        if(playerY>myY)
+		        if(player.y>me.y)
 		        {
 		            if(me.IsFalling(level))
 		            {
@@ -414,7 +408,7 @@ namespace snowman
             			return;
 		            }
 		        }
-		        else if(playerY<myY)
+		        else if(player.y<me.y)
 		        {
 		            if(!me.IsFalling(level))
 		            {
