@@ -240,11 +240,11 @@ namespace snowman
 				facingright = true;
 			}
 		}
-		public void RemoveHealth(byte cng,Sound mySound)
+		public void RemoveHealth(byte damage,Sound mySound)
 		{
 			// Only the player's hurt plays a sound.
 			if(isplayer) { mySound.playSound("sounds\\HURT1.wav");mySound.lastSound = ""; }
-			health -= cng;
+			health -= damage;
 			if(health <= 0) {
 				dead = true;
 				deaddown = 15;
